@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[Serializable]
+public class GroundScript : MonoBehaviour
+{
+	[NonSerialized]
+	public static int y = -1;
+	public float scroll = 0;
+	public virtual void Start ()
+	{
+		Vector3 groundPos;
+		groundPos = transform.position;
+		var newY = y - 0.05f;
+		groundPos.y = newY;
+		var newPos = groundPos;
+		transform.position = newPos;
+	}
+	
+	public virtual void Update ()
+	{
+		if (scroll < 100) {
+			scroll += Time.deltaTime * MotorScript.speed / 10;
+		} else {
+			scroll = -100;
+		}
+		renderer.material.SetTextureOffset ("_MainTex", new Vector2 (1, -scroll));
+		renderer.material.SetTextureScale ("_MainTex", new Vector2 (1000 + 1000 * Mathf.Abs (MotorScript.h), 10 + 40 * Mathf.Abs (MotorScript.h)));
+	}
+	
+}

@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[Serializable]
+public class Health : MonoBehaviour
+{
+	public virtual void Start ()
+	{
+	}
+	
+	public virtual void Update ()
+	{
+		transform.rotation = Quaternion.identity;
+	}
+	
+}

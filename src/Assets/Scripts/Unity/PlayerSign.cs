@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[Serializable]
+public class PlayerSign : MonoBehaviour
+{
+}

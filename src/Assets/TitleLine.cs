@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TitleLine : MonoBehaviour
+{
+	public virtual void Start()
+	{
+		StartCoroutine_Auto(New());
+	}
+
+	public virtual System.Collections.IEnumerator New()
+	{
+		while (true)
+		{
+			var meshFilter = (MeshFilter)((Component)this).GetComponent(typeof(MeshFilter));
+			Mesh mesh = meshFilter.mesh;
+			Vector3[] vertices = mesh.vertices;
+			for (int i = default(int); i < vertices.Length; i++)
+				vertices[i].y = UnityEngine.Random.Range(0f, UnityEngine.Random.Range(-0.5f, 0.5f));
+			mesh.vertices = vertices;
+			mesh.RecalculateBounds();
+			yield return new WaitForSeconds(0.1f);
+		}
+	}
+}

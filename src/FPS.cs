@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class FPS : MonoBehaviour
+{
+    public float updateInterval; 
+	private float accum;
+	private int frames;
+	private float timeleft;
+
+    public FPS() => updateInterval = 0.5f;
+    public virtual void Start()
+	{
+        if(!guiText)
+		{
+        	print ("FramesPerSecond needs a GUIText component!");
+			enabled = false;
+			return;
+		}
+		timeleft = updateInterval;  
+	}
+
+    public virtual void Update()
+	{
+		timeleft -= Time.deltaTime / (0.001f + Time.timeScale);
+        accum += Time.timeScale / Time.deltaTime;
+		++frames;
+
+        if(timeleft <= 0)
+		{
+			var time = RuntimeServices.op_Addition(String.Empty, (accum/frames).ToString("f2"));
+            guiText.text = time;
+			timeleft = updateInterval;
+			accum = 0.0f;
+			frames = 0;
+        }
+    }
+	public virtual void Main() {}
+}

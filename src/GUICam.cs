@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class GUICamera : MonoBehaviour
+{
+	public int score;
+    public GUICamera() {}
+	
+    public virtual void Start()
+	{
+		Time.timeScale = 0;
+    }
+	
+    public virtual void OnEnable() {}
+	
+	public virtual void Crashed()
+	{
+		((TextMesh)transform.Find("Score").GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(String.Empty, Mathf.Round(PerMeter.meters)), " METERS");
+	}
+	
+    public virtual void Update()
+	{
+		if (Input.GetButtonDown("Fire1"))
+		{
+			Time.timeScale = 1.0f;
+			gameObject.SetActive(false);
+		}
+    }
+	public virtual void Main() {}
+}
