@@ -254,4 +254,38 @@ public partial class TimerScript : MonoBehaviour
 		audio.volume = !CarScript.dead ? Mathf.Lerp(audio.volume, 1f, Time.deltaTime * 10f) : 0.25f;
 		lens.brightness = !CameraScript.on ? 0 : Mathf.Lerp(lens.brightness, 0.75f, Time.deltaTime);
 	}
+
+	public virtual System.Collections.IEnumerator Tut()
+	{
+		yield return null;
+		while (tutStep < 6)
+		{
+			tut.text = tutText[tutStep];
+			if (tutStep == 3 && !enemy.activeInHierarchy)
+				enemy.SetActive(true);
+			if (tutStep == 4)
+			{
+				motor.SendMessage("Blocked", true);
+				tutStep = 5;
+			}
+			yield return null;
+		}
+		tut.text = tutText[tutStep];
+		yield return new WaitForSeconds(1);
+		tut.text = null;
+		PlayerPrefs.SetInt("Tutorial", 1);
+		tutorial = false;
+	}
+
+	public virtual System.Collections.IEnumerator Credits()
+	{
+		for (int i = 0; i < creText.Length; i++)
+		{
+			tut.text = creText[i];
+			yield return new WaitForSeconds(3);
+		}
+		tut.text = null;
+		TitleScript.levelIndex = -1;
+		Camera.main.SendMessage("Ending");
+	}
 }

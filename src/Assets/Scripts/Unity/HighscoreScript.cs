@@ -86,7 +86,7 @@ public class bw : MonoBehaviour
 	
 	public virtual void OnGUI ()
 	{
-		if (GUI.Button (new Rect (0, 0, Screen.width * 0.1f, Screen.height * 0.1f), "START")) {
+		if (UnityEngine.GUI.Button (new Rect (0, 0, Screen.width * 0.1f, Screen.height * 0.1f), "START")) {
 			StartCoroutine (Intro ());
 		}
 		startGame = true;
