@@ -47,6 +47,13 @@ public class CarScript : MonoBehaviour
 		}
     }
 	
+	public virtual void Update()
+	{
+		if (!tablet && Input.touchCount > 0) tablet = true;
+		if (!dead)
+			transform.position = new Vector3(Mathf.Lerp(transform.position.x, motor.position.x, Time.deltaTime * smooth), transform.position.y, transform.position.z);
+	}
+	
 	public virtual void Rocket()
 	{
 		rPose = transform.position;

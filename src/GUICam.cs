@@ -13,7 +13,10 @@ public class GUICamera : MonoBehaviour
 		Time.timeScale = 0;
     }
 	
-    public virtual void OnEnable() {}
+    public virtual void OnEnable()
+	{
+		Crashed();
+	}
 	
 	public virtual void Crashed()
 	{

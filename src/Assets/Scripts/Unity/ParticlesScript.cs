@@ -98,6 +98,11 @@ sc
 		StartCoroutine (Intro ());
 	}
 	
+	public virtual void Update ()
+	{
+		this.GradientUpdate ();
+	}
+
 	public virtual IEnumerator Intro ()
 	{
 		sc = Color.black;
