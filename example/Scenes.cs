@@ -91,6 +91,7 @@ public static class Scenes
 			var rocket = Obj("Rocket", player.transform, Vector3.up, typeof(Rigidbody), typeof(BoxCollider), typeof(TrailRenderer), typeof(AudioSource), typeof(ParticleSystem));
 			rocket.tag = "Rocket";
 			rocket.transform.localScale = new Vector3(0.5f, 0.5f, 1);
+			rocket.rigidbody.mass = 0.4f;
 			var script = rocket.AddComponent<RocketScript>();
 			script.explode = explode;
 			script.rocketSounds = Clips(2);
