@@ -89,7 +89,7 @@ namespace UnityEngine
 		public int fontSize;
 		public Vector2 pixelOffset;
 	}
-	public class GUITexture : Behaviour { public Texture texture; }
+	public class GUITexture : Behaviour { }
 
 	public class AudioSource : Behaviour
 	{

@@ -330,8 +330,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root => parentT == null ? this : parentT.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public Transform Find(string name) => children.FirstOrDefault(c => c.name == name);
 		public Transform FindChild(string name) => Find(name);
 

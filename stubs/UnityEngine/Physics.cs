@@ -16,7 +16,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public bool useGravity = true, isKinematic, freezeRotation;
+		public bool useGravity = true, freezeRotation;
 		public float mass = 1;
 		public RigidbodyConstraints constraints;
 
@@ -41,7 +41,7 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool isTrigger, enabled = true;
+		public bool isTrigger;
 		public Vector3 size = Vector3.one;
 		public Rigidbody attachedRigidbody
 		{
@@ -68,8 +68,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 		public Transform transform => collider.transform;
 	}
 
@@ -79,7 +77,7 @@ namespace UnityEngine
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		static List<Collider> Colliders() =>
-			Engine.Live().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.gone).ToList();
+			Engine.Live().SelectMany(g => g.components.OfType<Collider>()).Where(c => !c.gone).ToList();
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) => Raycast(origin, direction, out hit, distance, ~4);
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
@@ -102,7 +100,7 @@ namespace UnityEngine
 				}
 				if (miss || inside || near > far || near > best) continue;
 				best = near;
-				hit = new RaycastHit { collider = c, distance = near, point = origin + d * near };
+				hit = new RaycastHit { collider = c };
 			}
 			return hit.collider != null;
 		}
@@ -111,7 +109,7 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			foreach (var r in Engine.Live().SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
-				if (!r.isKinematic && !r.gone) r.Move(dt);
+				if (!r.gone) r.Move(dt);
 			var all = Colliders();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
