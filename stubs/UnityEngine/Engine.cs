@@ -41,6 +41,7 @@ namespace UnityEngine
 		public static void Clear()
 		{
 			scene.Clear();
+			Physics.touching.Clear();
 			pending = null;
 			fixedTime = 0;
 		}

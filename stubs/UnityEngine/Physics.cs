@@ -74,7 +74,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		static List<Collider> Colliders() =>
 			Engine.Live().SelectMany(g => g.components.OfType<Collider>()).Where(c => !c.gone).ToList();
