@@ -7,7 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	// The host's side: it builds scenes, feeds input and runs frames.
+	// The host's side: it builds scenes, feeds input and runs frames. As in Unity, a script's
+	// exception is logged and the frame goes on.
 	public static class Engine
 	{
 		internal static readonly List<GameObject> scene = new List<GameObject>();
@@ -124,7 +125,9 @@ namespace UnityEngine
 		internal bool Ready() => frame < Engine.frame && Time.time >= wake;
 		internal void Step()
 		{
-			if (!routine.MoveNext()) { done = true; return; }
+			try { done = !routine.MoveNext(); }
+			catch (Exception e) { done = true; Debug.LogError(e); }
+			if (done) return;
 			frame = Engine.frame;
 			wake = routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
 		}

@@ -250,7 +250,7 @@ namespace UnityEngine
 			var p = m.GetParameters();
 			object result;
 			try { result = m.Invoke(this, p.Length == 0 ? null : new[] { value }); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); return; }
 			if (result is IEnumerator routine) StartCoroutine(routine);
 		}
 

@@ -2,8 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class CrashTests
+public class CrashTests : System.IDisposable
 {
+	public void Dispose() => Play.NoErrors();
+
 	static Crashed Crash(int level, float time, params (string, object)[] prefs)
 	{
 		Play.Load("Bridge", level, prefs.Append(("Tutorial", (object)1)).ToArray());

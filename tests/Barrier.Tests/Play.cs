@@ -76,5 +76,8 @@ public static class Play
 	public static IEnumerable<T> All<T>() where T : Component =>
 		Engine.Objects.Select(g => g.GetComponent<T>()).Where(c => c != null);
 
+	// The stand-in logs a script's exception, as Unity does; no test passes with one.
+	public static void NoErrors() => Assert.DoesNotContain(logs, line => line.Contains("Exception:"));
+
 	public static Color Face(GameObject letter) => letter.renderer.materials[0].color;
 }

@@ -2,8 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class PrototypeTests
+public class PrototypeTests : System.IDisposable
 {
+	public void Dispose() => Play.NoErrors();
+
 	static GameObject Stage()
 	{
 		Play.Load("_Stage_01");

@@ -2,8 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class StageTests
+public class StageTests : System.IDisposable
 {
+	public void Dispose() => Play.NoErrors();
+
 	static Transform player => GameObject.Find("Player").transform;
 	static Transform motor => GameObject.Find("Motor").transform;
 

@@ -3,8 +3,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class TitleTests
+public class TitleTests : System.IDisposable
 {
+	public void Dispose() => Play.NoErrors();
+
 	static TitleScript Title(params (string, object)[] prefs)
 	{
 		Play.Load("Title", -1, prefs);
