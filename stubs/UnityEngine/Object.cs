@@ -49,7 +49,6 @@ namespace UnityEngine
 		public bool activeSelf { get; private set; } = true;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)
 		{
 			this.name = name;
@@ -162,7 +161,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject { get; internal set; }
-		internal override bool gone => destroyed || gameObject == null || gameObject.destroyed;
+		internal override bool gone => destroyed || !gameObject;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 		public Transform transform => gameObject.transform;
@@ -241,7 +240,6 @@ namespace UnityEngine
 					.Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
 			return methods[(type, name)] = m;
 		}
-		internal bool Has(string name) => Find(GetType(), name) != null;
 
 		internal void Call(string name, object value = null)
 		{
