@@ -18,8 +18,12 @@ namespace UnityEngine
 		public static Camera main => Engine.Live().Where(g => g.tag == "MainCamera").Select(g => g.camera).FirstOrDefault(c => c != null);
 
 		float aspect => Screen.width * rect.width / (Screen.height * rect.height);
-		Vector2 Half(float z) => isOrthoGraphic ? new Vector2(orthographicSize * aspect, orthographicSize)
-			: new Vector2(Mathf.Sin(fieldOfView * Mathf.Deg2Rad / 2) / Mathf.Cos(fieldOfView * Mathf.Deg2Rad / 2) * aspect * z, Mathf.Sin(fieldOfView * Mathf.Deg2Rad / 2) / Mathf.Cos(fieldOfView * Mathf.Deg2Rad / 2) * z);
+		// Half the view's width and height at distance z.
+		Vector2 Half(float z)
+		{
+			float h = isOrthoGraphic ? orthographicSize : Mathf.Sin(fieldOfView * Mathf.Deg2Rad / 2) / Mathf.Cos(fieldOfView * Mathf.Deg2Rad / 2) * z;
+			return new Vector2(h * aspect, h);
+		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{

@@ -28,8 +28,13 @@ namespace UnityEngine
 		internal static void Register(GameObject root)
 		{
 			foreach (var g in root.Tree()) if (!scene.Contains(g)) scene.Add(g);
-			if (!building && root.activeInHierarchy)
-				foreach (var g in root.Tree().ToList()) if (g.activeInHierarchy) foreach (var b in g.Behaviours()) b.Wake();
+			if (!building) Wake(root.Tree());
+		}
+
+		static void Wake(IEnumerable<GameObject> objects)
+		{
+			foreach (var g in objects.ToList())
+				if (g.activeInHierarchy) foreach (var b in g.Behaviours()) b.Wake();
 		}
 
 		// A prefab: kept for Instantiate, but not part of the scene.
@@ -54,8 +59,7 @@ namespace UnityEngine
 			building = true;
 			try { Build(name); }
 			finally { building = false; }
-			foreach (var g in scene.ToList())
-				if (g.activeInHierarchy) foreach (var b in g.Behaviours()) b.Wake();
+			Wake(scene);
 		}
 
 		static void Each(string message)
