@@ -76,6 +76,10 @@ public static class Program
 		}
 		foreach (var name in new[] { "Player", "Motor" })
 			if (GameObject.Find(name) is GameObject g) Console.WriteLine($"{name} x {g.transform.position.x:F1}");
+		foreach (var g in live.Where(g => g.tag == "Rock" || g.tag == "Enemy"))
+			Console.WriteLine($"{g.name} x {g.transform.position.x:F1} z {g.transform.position.z:F1}");
+		foreach (var g in live.Where(g => g.name == "Mark"))
+			Console.WriteLine($"Mark x {g.transform.position.x:F1}");
 		Console.WriteLine($"speed {MotorScript.speed:F0} time {TimerScript.lvlTimer:F2}");
 		Console.WriteLine("prefs " + string.Join(", ", Engine.Prefs.OrderBy(p => p.Key).Select(p => p.Key + "=" + p.Value)));
 	}
