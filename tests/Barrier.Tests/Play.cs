@@ -16,6 +16,7 @@ public static class Play
 		PlayerPrefs.DeleteAll();
 		foreach (var (key, value) in prefs) Engine.Prefs[key] = value;
 		UnityEngine.Random.seed = 7;
+		Time.time = 0;
 		Time.timeScale = 1;
 		Time.fixedDeltaTime = 0.02f;
 		TitleScript.levelIndex = level;
