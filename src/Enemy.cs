@@ -107,7 +107,7 @@ public class Enemy : MonoBehaviour {
 					}
 				}
 			}
-			yield return new WaitForSeconds(7/(index+0.01f));
+			yield return new WaitForSeconds(7/(Mathf.Max(index, 1)+0.01f));
 		}
 	}
 	

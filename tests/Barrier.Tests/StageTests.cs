@@ -175,6 +175,27 @@ public class StageTests : System.IDisposable
 	}
 
 	[Fact]
+	public void AnEnemyOnLevel0FiresAgainAfterItsFirstVolley()
+	{
+		Stage(0);
+		var enemy = BarrierScript.enemies[0];
+		enemy.SetActive(true);
+		var rockets = enemy.GetComponent<Enemy>().rockets.Select(r => r.GetComponent<EnemyRocket>()).ToList();
+		int volleys = 0;
+		bool firing = false;
+		// Steps out of each lane a rocket marks, as a player would.
+		Assert.True(Play.Until(() =>
+		{
+			if (rockets.Any(r => r.mark.gameObject.activeSelf && Mathf.Abs(r.mark.position.x - motor.position.x) < 5))
+				Input.Press(motor.position.x > 0 ? KeyCode.LeftArrow : KeyCode.RightArrow);
+			if (!firing && rockets.Any(r => r.gameObject.activeSelf)) volleys++;
+			firing = rockets.Any(r => r.gameObject.activeSelf);
+			return volleys == 2;
+		}, 15));
+		Assert.False(CarScript.dead);
+	}
+
+	[Fact]
 	public void ARockKillsAnEnemy()
 	{
 		var barrier = Stage(3);
