@@ -92,7 +92,7 @@ public class TitleTests : System.IDisposable
 	}
 
 	[Fact]
-	public void IntroCreditsRunToBarrierAndRemoveTheirObject()
+	public void IntroCreditsRunOnceToBarrierAndRemoveTheirObject()
 	{
 		Play.Load("Title", -1);
 		var intro = GameObject.Find("Intro");
@@ -106,7 +106,7 @@ public class TitleTests : System.IDisposable
 		Input.mousePosition = new Vector3(10, Screen.height - 10, 0);
 		Play.Button("Fire1");
 		Play.Wait(1.05f);
-		Assert.Equal("WINE", intro.guiText.text);
+		Assert.Equal("DRANERIO", intro.guiText.text);
 	}
 
 	[Fact]

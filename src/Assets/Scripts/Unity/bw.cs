@@ -86,11 +86,11 @@ public class bw : MonoBehaviour
 	
 	public virtual void OnGUI ()
 	{
-		if (UnityEngine.GUI.Button (new Rect (0, 0, Screen.width * 0.1f, Screen.height * 0.1f), "START")) {
+		if (UnityEngine.GUI.Button (new Rect (0, 0, Screen.width * 0.1f, Screen.height * 0.1f), "START") && !startGame) {
 			StartCoroutine (Intro ());
+			startGame = true;
+			UnityEngine.Object.Destroy (tip);
 		}
-		startGame = true;
-		UnityEngine.Object.Destroy (tip);
 	}
 	
 	public virtual void Update ()
