@@ -21,35 +21,44 @@ public static class Program
 		{
 			var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0) continue;
-			switch (w[0])
-			{
-				case "wait":
-					for (float t = 0; t < Number(w[1]) && !Engine.quit; t += frame) Engine.Frame(frame);
-					break;
-				case "key":
-					Input.Press(Enum.Parse<KeyCode>(w[1]));
-					Engine.Frame(frame);
-					break;
-				case "button":
-				case "click":
-					var button = w[0] == "click" ? "Fire1" : w[1];
-					if (w[0] == "click") Input.mousePosition = new Vector3(Number(w[1]), Number(w[2]), 0);
-					Input.ButtonDown(button);
-					Engine.Frame(frame);
-					Input.ButtonUp(button);
-					Engine.Frame(frame);
-					break;
-				case "touch":
-					Input.AddTouch(Enum.Parse<TouchPhase>(w[1]), new Vector2(Number(w[2]), Number(w[3])));
-					Engine.Frame(frame);
-					break;
-				case "show":
-					Show();
-					break;
-				default:
-					Console.WriteLine("commands: wait S, key NAME, button NAME, click X Y, touch PHASE X Y, show");
-					break;
-			}
+			try { Command(w); }
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException) { Console.WriteLine(usage); }
+		}
+	}
+
+	const string usage = "commands: wait S, key NAME, button NAME, click X Y, touch PHASE X Y, show";
+
+	// Runs one command; a missing or unreadable argument throws.
+	static void Command(string[] w)
+	{
+		switch (w[0])
+		{
+			case "wait":
+				for (float t = 0; t < Number(w[1]) && !Engine.quit; t += frame) Engine.Frame(frame);
+				break;
+			case "key":
+				Input.Press(Enum.Parse<KeyCode>(w[1]));
+				Engine.Frame(frame);
+				break;
+			case "button":
+			case "click":
+				var button = w[0] == "click" ? "Fire1" : w[1];
+				if (w[0] == "click") Input.mousePosition = new Vector3(Number(w[1]), Number(w[2]), 0);
+				Input.ButtonDown(button);
+				Engine.Frame(frame);
+				Input.ButtonUp(button);
+				Engine.Frame(frame);
+				break;
+			case "touch":
+				Input.AddTouch(Enum.Parse<TouchPhase>(w[1]), new Vector2(Number(w[2]), Number(w[3])));
+				Engine.Frame(frame);
+				break;
+			case "show":
+				Show();
+				break;
+			default:
+				Console.WriteLine(usage);
+				break;
 		}
 	}
 
