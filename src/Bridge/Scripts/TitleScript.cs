@@ -166,7 +166,7 @@ blinked=i;}}
 else letters[i].renderer.materials[0].color=Color.black;
 letters[i].transform.eulerAngles=new Vector3(0, 180, 0)+offset;
 letters[i].renderer.materials[1].color=Color.white;
-yield return typeof(WaitForFixedUpdate);
+yield return new WaitForFixedUpdate();
 i--;}
 shakeMgt=0.75f;
 music.audio.time=0;
@@ -219,7 +219,7 @@ letters[i].renderer.materials[0].color=Color.magenta;
 else if(record!=0)
 letters[i].renderer.materials[0].color=Color.cyan;
 else {
-letters[i].renderer.materials[0].color=Color.magenta;
+letters[i].renderer.materials[0].color=Color.green;
 if(i!=levelIndex)
 blinked=i;}}
 else letters[i].renderer.materials[0].color=Color.black;
@@ -332,7 +332,7 @@ public void Update () {
 if(Input.GetButtonDown("Fire3")) {
 }
 if(Input.GetKeyDown(KeyCode.Escape))Application.Quit();
-if(Input.GetKeyDown(KeyCode.Q))StartCoroutine(Refresh());
+if(!wait&&Input.GetKeyDown(KeyCode.Q))StartCoroutine(Refresh());
 music.audio.pitch=Mathf.Lerp(music.audio.pitch,!wait?1:(off?0:.5f),Time.deltaTime*10);
 music.audio.pan=x*1.2f;
 music.audio.volume=!wait?newFOV-.1f:.5f;
