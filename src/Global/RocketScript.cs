@@ -74,7 +74,7 @@ public class RocketScript : MonoBehaviour
             PlaySound(1);
             particleSystem.Play();
             rigidbody.useGravity = false;
-            v = new Vector3(Random.Range(-1, 1), Random.Range(-1, 1), Random.Range(-1, 1));
+            v = new Vector3(Random.Range(-1, 2), Random.Range(-1, 2), Random.Range(-1, 2));
             transform.rotation = Quaternion.identity;
         }
 	}

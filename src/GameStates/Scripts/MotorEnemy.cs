@@ -31,7 +31,7 @@ public class MotorEnemy : MonoBehaviour
 			newX = bolide.transform.position.x + Random.Range(-1,1)*5;
 			if(newX != bolide.transform.position.x){
 				Vector3 pos = transform.position;
-				pos.x = bolide.transform.position.x + Random.Range(-2,2)*10;
+				pos.x = bolide.transform.position.x + Random.Range(-2,3)*10;
 				transform.position = pos;
 			}
 			yield return new WaitForSeconds(Random.Range(0.1f,1));

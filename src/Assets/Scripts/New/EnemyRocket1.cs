@@ -60,8 +60,8 @@ public class EnemyRocket1 : MonoBehaviour
         if(transform.position.z < -5)RocketDeath();
 		transform.Translate(Vector3.forward*Time.deltaTime*speed);
 		damping -= Time.deltaTime*5.5f;
-		float dist = Vector3.Distance(transform.position , target.position);
-		damping = dist;
+		Quaternion rotation = Quaternion.LookRotation(target.position - transform.position);
+		transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime*damping);
 		
 		}
 	
