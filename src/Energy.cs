@@ -20,7 +20,7 @@ public class Energy : MonoBehaviour
     {
 		sWidth = Screen.width;
 		sHeight = Screen.height;
-		n = sWidth/sHeight;
+		n = (float)sWidth/sHeight;
         left = transform.Find("Left");
         right = transform.Find("Right");
     }
@@ -31,7 +31,7 @@ public class Energy : MonoBehaviour
 		tempC.a = tempA;
 		energyMat.color = tempC;
         if (MotorScript.h < 0)
-			newColor.a = 255;
+			newColor.a = 1;
 		else
 			newColor.a = 0;
 	}

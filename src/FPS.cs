@@ -24,6 +24,7 @@ public class FPS : MonoBehaviour
 
     public virtual void Update()
 	{
+		if (Time.deltaTime == 0) return;
 		timeleft -= Time.deltaTime / (0.001f + Time.timeScale);
         accum += Time.timeScale / Time.deltaTime;
 		++frames;

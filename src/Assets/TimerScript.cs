@@ -136,7 +136,7 @@ public partial class TimerScript : MonoBehaviour
 			num = 0;
 		if (index == 6 && num == 1)
 			audio.Stop();
-		kAudioSource.audio.pitch = 0.6f + num / 10;
+		kAudioSource.audio.pitch = 0.6f + num / 10f;
 		kAudioSource.audio.Play();
 		CameraScript.tc = Color.black;
 		CameraScript.bc = Color.green;

@@ -21,9 +21,9 @@ public class SpawnScript : MonoBehaviour
 
     void Update()
     {
-        Quaternion rotation = transform.localRotation;
+        Vector3 rotation = transform.localEulerAngles;
         rotation.z = 0;
-        transform.localRotation = rotation;
+        transform.localEulerAngles = rotation;
         Vector3 position = transform.localPosition;
         position.x = Mathf.Lerp(transform.localPosition.x, x, Time.deltaTime * 10);
         transform.localPosition = position;

@@ -145,7 +145,7 @@ public class Towards : MonoBehaviour
                         }
                     }
 				}
-                else
+                else if (sideBarrier || trap)
                 {
                     mark.gameObject.SetActive(false);
                 }				

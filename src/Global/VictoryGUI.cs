@@ -50,6 +50,7 @@ public class VictoryGUI : MonoBehaviour
         guiText.text = "..";
         yield return new WaitForSeconds(0.5f);
         guiText.text = "...";
+        yield return new WaitForSeconds(0.5f);
         guiText.text = ".";
         yield return new WaitForSeconds(0.5f);
         guiText.text = "..";

@@ -158,7 +158,7 @@ public class CameraScript : MonoBehaviour {
 			posz.z = pz;
 			root.position = posz;
 			
-			float rx = Mathf.Clamp(5, -5, Mathf.Sin (Time.time * 2) * sin * 2);
+			float rx = Mathf.Clamp(Mathf.Sin (Time.time * 2) * sin * 2, -5, 5);
 			Vector3 rot = transform.localPosition;
 			rot.x = rx;
 			transform.localPosition = rot;

@@ -174,7 +174,7 @@ public class MotorScript : MonoBehaviour
 					engine += -1;
 					CameraScript.zAngle = 45;
 					transform.Translate (Vector3.left * 10, Space.World);
-					if (TimerScript.tutStep < 3) {
+					if (TimerScript.tutStep < 3 && TimerScript.tutStep > -1) {
 						TimerScript.tutStep++;
 					}
 				}
