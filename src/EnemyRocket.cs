@@ -27,6 +27,8 @@ public class EnemyRocket : MonoBehaviour {
 		gameObject.GetComponent<TrailRenderer>().time = 0;
 		if (!rigidbody)
 			gameObject.AddComponent<Rigidbody>();
+		if (!collider)
+			gameObject.AddComponent<BoxCollider>();
 		
 		rigidbody.velocity = Vector3.zero;
 		rigidbody.angularVelocity = Vector3.zero;
