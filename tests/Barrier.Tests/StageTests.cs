@@ -188,8 +188,9 @@ public class StageTests : System.IDisposable
 		{
 			if (rockets.Any(r => r.mark.gameObject.activeSelf && Mathf.Abs(r.mark.position.x - motor.position.x) < 5))
 				Input.Press(motor.position.x > 0 ? KeyCode.LeftArrow : KeyCode.RightArrow);
-			if (!firing && rockets.Any(r => r.gameObject.activeSelf)) volleys++;
-			firing = rockets.Any(r => r.gameObject.activeSelf);
+			bool now = rockets.Any(r => r.gameObject.activeSelf);
+			if (now && !firing) volleys++;
+			firing = now;
 			return volleys == 2;
 		}, 15));
 		Assert.False(CarScript.dead);
