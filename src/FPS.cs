@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class FPS : MonoBehaviour
@@ -31,8 +30,7 @@ public class FPS : MonoBehaviour
 
         if(timeleft <= 0)
 		{
-			var time = RuntimeServices.op_Addition(String.Empty, (accum/frames).ToString("f2"));
-            guiText.text = time;
+            guiText.text = (accum/frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0.0f;
 			frames = 0;

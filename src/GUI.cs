@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using Random = UnityEngine.Random;
 
 [Serializable]
@@ -28,7 +27,7 @@ public class GUI : MonoBehaviour
 		if (Mathf.Abs(CameraPlatformScript.difference.magnitude) > 100)
 		{
             guiText.enabled = true;
-			gameObject.guiText.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition("РАЗРЫВ СВЯЗИ ", Mathf.Round(lost)), "%");
+			gameObject.guiText.text = "РАЗРЫВ СВЯЗИ " + Mathf.Round(lost) + "%";
 			Vector2 tempOffset = guiText.pixelOffset;
 			tempOffset.x = Random.Range((-100 / lost), (100 / lost));
 			guiText.pixelOffset = tempOffset;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class GUICamera : MonoBehaviour
@@ -20,7 +19,7 @@ public class GUICamera : MonoBehaviour
 	
 	public virtual void Crashed()
 	{
-		((TextMesh)transform.Find("Score").GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(String.Empty, Mathf.Round(PerMeter.meters)), " METERS");
+		((TextMesh)transform.Find("Score").GetComponent(typeof(TextMesh))).text = Mathf.Round(PerMeter.meters) + " METERS";
 	}
 	
     public virtual void Update()

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -156,7 +155,7 @@ public partial class TimerScript : MonoBehaviour
 			m = "0";
 		else
 			m = null;
-		text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(m, minutes.ToString()), ":"), s), seconds.ToString());
+		text = m + minutes + ":" + s + seconds;
 	}
 
 	public virtual void Shake()
