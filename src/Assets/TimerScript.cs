@@ -98,7 +98,7 @@ public partial class TimerScript : MonoBehaviour
 		if (index == 0 && PlayerPrefs.GetInt("Tutorial") == 0) 
 		{
 			tutorial = true;
-			StartCoroutine_Auto(Tut());
+			StartCoroutine(Tut());
 		}
 		else
 		{
@@ -182,7 +182,7 @@ public partial class TimerScript : MonoBehaviour
 			{
 				tutorial = true;
 				CameraScript.on = false;
-				StartCoroutine_Auto(Credits());
+				StartCoroutine(Credits());
 			}
 			if (!(lvlTimer < 30f) && !openNewLevel)
 			{

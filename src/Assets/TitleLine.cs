@@ -6,7 +6,7 @@ public class TitleLine : MonoBehaviour
 {
 	public virtual void Start()
 	{
-		StartCoroutine_Auto(New());
+		StartCoroutine(New());
 	}
 
 	public virtual System.Collections.IEnumerator New()

@@ -10,7 +10,7 @@ public class TitleRocket : MonoBehaviour
 
 	public virtual void Start()
 	{
-		StartCoroutine_Auto(Where());
+		StartCoroutine(Where());
 	}
 
 	public virtual System.Collections.IEnumerator Where()

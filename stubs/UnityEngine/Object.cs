@@ -259,7 +259,6 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 		public void StopAllCoroutines()
 		{
 			foreach (var c in routines) c.done = true;
