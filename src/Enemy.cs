@@ -35,9 +35,7 @@ public class Enemy : MonoBehaviour {
 		
 		myTransform.z = 30;
 		
-		float angle;
-		
-		angle = Mathf.Sign(Random.Range(-2,1))*Random.Range(10,20);
+		float angle = Mathf.Sign(Random.Range(-2,1))*Random.Range(10,20);
 		
 		Vector3 startPos = transform.position;
 		startPos.x = angle;
@@ -61,9 +59,7 @@ public class Enemy : MonoBehaviour {
 		rigidbody.useGravity = false;
 		rigidbody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
 		
-		int angle;
-		
-		angle = Random.Range(-20,20);
+		int angle = Random.Range(-20,20);
 		
 		Vector3 startPos = transform.position;
 		startPos.x = angle;

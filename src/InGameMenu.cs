@@ -58,15 +58,11 @@ public class InGameMenu : MonoBehaviour {
 	IEnumerator ConsoleHit() {
 		keyPressed = true;
 		attempt+=1;
-		Transform key = null;
-		key = hit.transform;
+		Transform key = hit.transform;
 		
 		key.renderer.materials[0].color = Color.cyan;
-		float a;
-		a = key.localPosition.y-0.05f;
-		Vector3 b;
-		b = key.localPosition;
-		b.y = a;
+		Vector3 b = key.localPosition;
+		b.y = key.localPosition.y-0.05f;
 		key.localPosition = b;
 		
 		
@@ -74,11 +70,8 @@ public class InGameMenu : MonoBehaviour {
 		
 		
 		key.renderer.materials[0].color = Color.green;
-		float c;
-		c = key.localPosition.y+0.05f;
-		Vector3 d;
-		d = key.localPosition;
-		d.y = c;
+		Vector3 d = key.localPosition;
+		d.y = key.localPosition.y+0.05f;
 		key.localPosition = d;
 		
 		
@@ -116,7 +109,7 @@ public class InGameMenu : MonoBehaviour {
 			if (menu && !keyPressed) {
 				if (Input.GetButtonDown("Fire1")) {
 					if (Input.touchCount == 1) {
-						Vector3 ray = camera.ScreenToWorldPoint((Vector3)Input.GetTouch(0).position);
+						Vector3 ray = camera.ScreenToWorldPoint(Input.GetTouch(0).position);
 						if (Physics.Raycast(ray,-Vector3.forward,out hit,10)) {
 							StartCoroutine(ConsoleHit());
 						}
@@ -138,8 +131,7 @@ public class InGameMenu : MonoBehaviour {
 		}
 		
 		
-		Rect newRect;
-		newRect = camera.rect;
+		Rect newRect = camera.rect;
 		newRect.width = Mathf.Lerp(camera.rect.width,width,Time.deltaTime*(7.5f/Time.timeScale));
 		
 		camera.rect = newRect;

@@ -80,8 +80,7 @@ public partial class TimerScript : MonoBehaviour
 
 	public virtual void Music()
 	{
-		int num = default(int);
-		num = UnityEngine.Random.Range(0, sounds.Length);
+		int num = UnityEngine.Random.Range(0, sounds.Length);
 		if (num == oldM)
 			if (num + 1 == sounds.Length)
 				num = 0;
@@ -125,10 +124,10 @@ public partial class TimerScript : MonoBehaviour
 		audio.pitch = 0.5f;
 		lens.brightness = 1.5f;
 		explode.position = transform.position;
-		((Component)explode).gameObject.SetActive(false);
-		((Component)explode).gameObject.SetActive(true);
+		explode.gameObject.SetActive(false);
+		explode.gameObject.SetActive(true);
 		Time.timeScale = 0.01f;
-		int num = default(int);
+		int num;
 		if (!(lvlTimer <= 1f))
 			num = Mathf.FloorToInt(lvlTimer / 15f);
 		else
@@ -140,7 +139,7 @@ public partial class TimerScript : MonoBehaviour
 		CameraScript.tc = Color.black;
 		CameraScript.bc = Color.green;
 		CameraScript.shakeMgt = 0.25f;
-		((Component)CameraScript.player).gameObject.particleSystem.Play();
+		CameraScript.player.gameObject.particleSystem.Play();
 	}
 
 	public virtual void Text()
@@ -161,8 +160,8 @@ public partial class TimerScript : MonoBehaviour
 	public virtual void Shake()
 	{
 		explode.position = motor.position;
-		((Component)explode).gameObject.SetActive(false);
-		((Component)explode).gameObject.SetActive(true);
+		explode.gameObject.SetActive(false);
+		explode.gameObject.SetActive(true);
 		CameraScript.shakeMgt = 2f;
 		CameraScript.bc = Color.blue;
 	}
@@ -213,7 +212,7 @@ public partial class TimerScript : MonoBehaviour
 			if (!tutorial)
 				lvlTimer += Time.deltaTime;
 			stageInt = Mathf.FloorToInt(lvlTimer / 15f);
-			timer = lvlTimer / 15f * (float)sWidth - (float)Mathf.Floor(lvlTimer / 15f) * (float)sWidth;
+			timer = lvlTimer / 15f * sWidth - Mathf.Floor(lvlTimer / 15f) * sWidth;
 			if (stageInt != 0 && times != stageInt || slowDown || Input.GetKeyDown(KeyCode.Q))
 				Next();
 			times = stageInt;
@@ -221,7 +220,7 @@ public partial class TimerScript : MonoBehaviour
 			{
 				line.SetPosition(0, transform.position);
 				line.SetPosition(1, new Vector3(transform.position.x, 0f, transform.position.z + 100f));
-				line.SetWidth(10f, (float)(!CameraScript.on ? 10 : 0));
+				line.SetWidth(10f, !CameraScript.on ? 10 : 0);
 				float num = Mathf.Lerp(transform.position.x, motor.position.x, Time.deltaTime * 5f);
 				var position = transform.position;
 				position.x = num;
@@ -244,7 +243,7 @@ public partial class TimerScript : MonoBehaviour
 				times = 0;
 			audio.pitch = 0.5f;
 			StopCoroutine("Tut");
-			line.SetWidth((float)0, (float)0);
+			line.SetWidth(0, 0);
 		}
 		if (!(Time.timeScale >= 1f))
 			Time.timeScale = Time.timeScale + Time.deltaTime * 2f;

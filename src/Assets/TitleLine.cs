@@ -13,10 +13,9 @@ public class TitleLine : MonoBehaviour
 	{
 		while (true)
 		{
-			var meshFilter = (MeshFilter)((Component)this).GetComponent(typeof(MeshFilter));
-			Mesh mesh = meshFilter.mesh;
+			Mesh mesh = ((MeshFilter)GetComponent(typeof(MeshFilter))).mesh;
 			Vector3[] vertices = mesh.vertices;
-			for (int i = default(int); i < vertices.Length; i++)
+			for (int i = 0; i < vertices.Length; i++)
 				vertices[i].y = UnityEngine.Random.Range(0f, UnityEngine.Random.Range(-0.5f, 0.5f));
 			mesh.vertices = vertices;
 			mesh.RecalculateBounds();

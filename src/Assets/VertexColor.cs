@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public class VertexColor : MonoBehaviour
 {
-	private Color color = default(Color);
+	private Color color;
 
 	public VertexColor()
 	{
@@ -16,12 +16,9 @@ public class VertexColor : MonoBehaviour
 
 	public virtual void OnEnable()
 	{
-		System.Single num = UnityEngine.Random.Range(1f, (float)3);
-		Vector3 vector = base.transform.localScale;
-		System.Single single;
-		vector.z = single = num;
-		Vector3 vector2;
-		base.transform.localScale = vector2 = vector;
+		Vector3 vector = transform.localScale;
+		vector.z = UnityEngine.Random.Range(1f, 3f);
+		transform.localScale = vector;
 	}
 
 	public virtual void Update()

@@ -37,8 +37,7 @@ public class RocketScript : MonoBehaviour
     void FindTarget()
     {
         print(target);
-        GameObject[] tops;
-        tops = BarrierScript.enemies;
+        GameObject[] tops = BarrierScript.enemies;
         if (!target)
         {
             for (int i = 0; i < tops.Length; i++)

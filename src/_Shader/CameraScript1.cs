@@ -137,8 +137,7 @@ public class CameraScript1 : MonoBehaviour
 			{
 				if (skyline)
 					skyline = false;
-				Quaternion tempRot = new Quaternion();
-				tempRot = Quaternion.LookRotation(target.position - root.position);
+				Quaternion tempRot = Quaternion.LookRotation(target.position - root.position);
 				root.rotation = Quaternion.Lerp(root.rotation, tempRot, Time.deltaTime*5);
 				bColor = Color.blue;
 			}

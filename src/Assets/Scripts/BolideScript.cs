@@ -60,28 +60,24 @@ public class BolideScript : MonoBehaviour {
 		model.rotation = Quaternion.Lerp(model.rotation, transform.rotation, Time.deltaTime * 5);
 		
 		if (MotorScript.h > 0.25f && Physics.Raycast(transform.position, Vector3.right, out hit, 4.5f)) {
-			int rz = 90;
 			Vector3 rot = transform.eulerAngles;
-			rot.z = (float)rz;
+			rot.z = 90;
 			transform.eulerAngles = rot;
 			
 			if (rigidbody.velocity.y < -5) {
-				int y = -5;
 				Vector3 vely = rigidbody.velocity;
-				vely.y = y;
+				vely.y = -5;
 				rigidbody.velocity = vely;
 			}
 			rigidbody.AddForce(Vector3.up * 15 * Time.deltaTime, ForceMode.VelocityChange);
 		} else if (MotorScript.h < -0.25f && Physics.Raycast(transform.position, Vector3.left, out hit, 4.5f)) {
-			int rz = -90;
 			Vector3 rot = transform.eulerAngles;
-			rot.z = (float)rz;
+			rot.z = -90;
 			transform.eulerAngles = rot;
 			
 			if (rigidbody.velocity.y < -5) {
-				int y = -5;
 				Vector3 vely = rigidbody.velocity;
-				vely.y = y;
+				vely.y = -5;
 				rigidbody.velocity = vely;
 			}
 			rigidbody.AddForce(Vector3.up * 15 * Time.deltaTime, ForceMode.VelocityChange); 

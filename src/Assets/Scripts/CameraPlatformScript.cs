@@ -39,9 +39,8 @@ public class CameraPlatformScript : MonoBehaviour {
 	
 	public void Update() {
 		if (target == player) {
-			int xr = 0;
 			Vector3 rot = cam.localEulerAngles;
-			rot.x = (float)xr;
+			rot.x = 0;
 			cam.localEulerAngles = rot;
 		}
 		

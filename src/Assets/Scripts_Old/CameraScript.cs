@@ -129,14 +129,12 @@ public class CameraScript : MonoBehaviour {
 		
 		if (on) {
 			if (root.eulerAngles.x == 90) {
-				int ax = 45;
 				Vector3 ea = root.eulerAngles;
-				ea.x = (float)ax;
+				ea.x = 45;
 				root.eulerAngles = ea;
 				
-				int rz = -100;
 				Vector3 pos = root.position;
-				pos.z = (float)rz;
+				pos.z = -100;
 				root.position = pos;
 			}
 			
@@ -207,9 +205,8 @@ public class CameraScript : MonoBehaviour {
 			posy.y = py;
 			root.position = posy;
 			
-			int pz = 10;
 			Vector3 posz = root.position;
-			posz.z = pz;
+			posz.z = 10;
 			root.position = posz;
 			
 			root.eulerAngles = new Vector3(90, 0 ,0);
@@ -220,9 +217,8 @@ public class CameraScript : MonoBehaviour {
 		else GetComponent<Camera>().fieldOfView = Mathf.Lerp(camera.fieldOfView, 45, Time.deltaTime * 15);
 		
 		if (transform.position.y < 0f) {
-			int py = 0;
 			Vector3 posy = transform.position;
-			posy.y = py;
+			posy.y = 0;
 			transform.position = posy;
 		}
 		float ly =  Mathf.Lerp(transform.localPosition.y,0, Time.deltaTime * 2.5f);

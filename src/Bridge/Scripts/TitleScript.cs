@@ -233,8 +233,7 @@ System.Collections.IEnumerator SelectLevel () {
 wait = true;
 wTimer = 1;
 text.lineSpacing=0;
-GameObject hitOnj = null;
-hitOnj = hit.collider.gameObject;
+GameObject hitOnj = hit.collider.gameObject;
 shakeMgt+=Random.Range(0f,0.5f);
 if (hitOnj.renderer.materials[0].color == Color.gray) {
 StartCoroutine(Refresh());

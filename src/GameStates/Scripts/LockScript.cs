@@ -62,11 +62,10 @@ public class LockScript : MonoBehaviour
 	}
 		public void NextInt (int nextInt) 
 	{
-		bool y_ = true;
 		if (x && y && z) {
 			player.SendMessage("Rocket");
 			NextTurn ();
-		} else if (x != y_) {
+		} else if (!x) {
 			if (xInt == nextInt) {
 				childs [0].BroadcastMessage ("Rigth");
 				x = true;
@@ -75,7 +74,7 @@ public class LockScript : MonoBehaviour
 				PlaySound (0);
 				Clear ();
 			}
-		} else if (x && y != y_) {
+		} else if (x && !y) {
 			if (yInt == nextInt) {
 				childs [1].BroadcastMessage ("Rigth");
 				y = true;
@@ -84,7 +83,7 @@ public class LockScript : MonoBehaviour
 				PlaySound (0);
 				Clear ();
 			}
-		} else if (x && y && z != y_) {
+		} else if (x && y && !z) {
 			if (zInt == nextInt) {
 				childs [2].BroadcastMessage ("Rigth");
 				z = true;

@@ -201,8 +201,7 @@ public class Crashed : MonoBehaviour
         textMesh.lineSpacing = 0;
         CameraScript.tc = Color.gray;
         shakeMgt = shakeMgt + Random.Range(0, 0.25f);
-        GameObject go = null;
-        go = hit.collider.gameObject;
+        GameObject go = hit.collider.gameObject;
         if (go.renderer.materials[0].color == Color.green)
         {
             PlaySound(1);

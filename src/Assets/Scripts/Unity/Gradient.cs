@@ -107,13 +107,9 @@ bc,
 bc
 };
 		gradientCam.orthographicSize = Mathf.Lerp (gradientCam.orthographicSize, 0.5f - Mathf.Abs (MotorScript.h) / 3, Time.deltaTime);
-		var zAngle = cam.eulerAngles.z;
-		Vector3 camAngles;
-		camAngles = gradientCam.transform.eulerAngles;
-		var newZ = zAngle;
-		camAngles.z = newZ;
-		var newAngles = camAngles;
-		gradientCam.transform.eulerAngles = newAngles;
+		Vector3 camAngles = gradientCam.transform.eulerAngles;
+		camAngles.z = cam.eulerAngles.z;
+		gradientCam.transform.eulerAngles = camAngles;
 	}
 	
 }

@@ -134,13 +134,9 @@ bc,
 sc,
 sc
 };
-			var zAngle = transform.eulerAngles.z;
-			Vector3 camAngles;
-			camAngles = gradientCam.transform.eulerAngles;
-			var newZ = zAngle;
-			camAngles.z = newZ;
-			var newAngles = camAngles;
-			gradientCam.transform.eulerAngles = newAngles;
+			Vector3 camAngles = gradientCam.transform.eulerAngles;
+			camAngles.z = transform.eulerAngles.z;
+			gradientCam.transform.eulerAngles = camAngles;
 		} else {
 			mesh.colors = new Color[] {
 sc,

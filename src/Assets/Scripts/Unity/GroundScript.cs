@@ -9,12 +9,9 @@ public class GroundScript : MonoBehaviour
 	public float scroll = 0;
 	public virtual void Start ()
 	{
-		Vector3 groundPos;
-		groundPos = transform.position;
-		var newY = y - 0.05f;
-		groundPos.y = newY;
-		var newPos = groundPos;
-		transform.position = newPos;
+		Vector3 groundPos = transform.position;
+		groundPos.y = y - 0.05f;
+		transform.position = groundPos;
 	}
 	
 	public virtual void Update ()

@@ -120,17 +120,12 @@ public class MotorScript : MonoBehaviour
 			engine = 0;
 		}
 		Vector2 pos;
-		var zAngle = h * 90;
-		Vector3 localAngles;
-		localAngles = transform.localEulerAngles;
-		var newZ = zAngle;
-		localAngles.z = newZ;
-		var newAngles = localAngles;
-		transform.localEulerAngles = newAngles;
+		Vector3 localAngles = transform.localEulerAngles;
+		localAngles.z = h * 90;
+		transform.localEulerAngles = localAngles;
 		if (BolideScript.tablet || CarScript.tablet) {
 			h = Mathf.Lerp (h, newH, Time.deltaTime * 5);
 			if (Input.touchCount == 1) {
-				pos = new Vector2 ();
 				pos = Input.GetTouch (0).position;
 				if (!CarScript.dead && !blocked) {
 					if (Input.GetTouch (0).phase == TouchPhase.Began) {

@@ -97,13 +97,9 @@ public class bw : MonoBehaviour
 		if (load) {
 			guiText.text = string.Empty + UnityEngine.Random.Range (0f, 100f) + "%";
 		} else {
-			var num = UnityEngine.Random.Range (-2, 2);
-			Vector2 textOffset;
-			textOffset = guiText.pixelOffset;
-			var newX = num;
-			textOffset.x = newX;
-			var newOffset = textOffset;
-			guiText.pixelOffset = newOffset;
+			Vector2 textOffset = guiText.pixelOffset;
+			textOffset.x = UnityEngine.Random.Range (-2, 2);
+			guiText.pixelOffset = textOffset;
 			audio.Stop ();
 		}
 		if (Input.GetKeyDown (KeyCode.Space) && !startGame) {

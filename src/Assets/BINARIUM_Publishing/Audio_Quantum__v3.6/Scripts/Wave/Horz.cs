@@ -7,7 +7,7 @@ public class Horz : MonoBehaviour {
 	}
 	void FixedUpdate(){
 
-		Mesh mesh = (Mesh)(((MeshFilter)GetComponent(typeof(MeshFilter))).mesh);	
+		Mesh mesh = ((MeshFilter)GetComponent(typeof(MeshFilter))).mesh;	
 		Vector3[] vertices= mesh.vertices;
 		for(int i=0;i<vertices.Length;i++){
 				vertices[i].y=Random.Range(-2.0f,+2.0f)+Random.Range(0, CameraScript.shakeMgt*10);
