@@ -28,7 +28,6 @@ public class CarScript : MonoBehaviour
 	public float targetTimer;
 	public bool canFire;
 
-    public CarScript() {}
     public virtual void Start()
 	{
 		TimerScript.lvlTimer = 0;
@@ -139,6 +138,4 @@ public class CarScript : MonoBehaviour
 		particleSystem.Play();
 		audio.Play();
 	}
-	
-    public virtual void Main() {}
 }

@@ -35,5 +35,4 @@ public class Energy : MonoBehaviour
 		else
 			newColor.a = 0;
 	}
-	public virtual void Main() {}
 }

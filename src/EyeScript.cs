@@ -33,6 +33,4 @@ public class EyeScript : MonoBehaviour
         	lineRenderer.SetPosition(i, transforms[i].position);
 		lineRenderer.SetWidth(0, endWidth);
 	}
-	
-	public virtual void Main() {}
 }

@@ -36,5 +36,4 @@ public class FPS : MonoBehaviour
 			frames = 0;
         }
     }
-	public virtual void Main() {}
 }

@@ -64,5 +64,4 @@ public class Fade : MonoBehaviour
 		yield return new WaitForSeconds(15);
 		StartCoroutine(fadeOut());
 	}
-	public virtual void Main() {}
 }

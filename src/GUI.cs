@@ -7,7 +7,6 @@ using Random = UnityEngine.Random;
 [Serializable]
 public class GUI : MonoBehaviour
 {
-    public GUI() {}
     [NonSerialized]
     public static float lost = 100;
 	[NonSerialized]
@@ -71,6 +70,4 @@ public class GUI : MonoBehaviour
         yield return new WaitForSeconds(10);
         Application.LoadLevel("_Stage_01");
     }
-
-    public virtual void Main() {}
 }

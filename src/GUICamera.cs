@@ -5,7 +5,6 @@ using UnityEngine;
 public class GUICamera : MonoBehaviour
 {
 	public int score;
-    public GUICamera() {}
 	
     public virtual void Start()
 	{
@@ -30,5 +29,4 @@ public class GUICamera : MonoBehaviour
 			gameObject.SetActive(false);
 		}
     }
-	public virtual void Main() {}
 }

@@ -6,10 +6,6 @@ public class VertexColor : MonoBehaviour
 {
 	private Color color;
 
-	public VertexColor()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}
@@ -22,10 +18,6 @@ public class VertexColor : MonoBehaviour
 	}
 
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

@@ -269,5 +269,4 @@ public class CameraScript1 : MonoBehaviour
 		yield return new WaitForSeconds(1);
         Application.LoadLevel("Bridge");
     }
-    public virtual void Main() {}
 }
