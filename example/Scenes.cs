@@ -58,7 +58,7 @@ public static class Scenes
 		var intro = Obj("Intro", null, new Vector3(0.5f, 0.5f, 0), typeof(GUIText), typeof(AudioSource));
 		Obj("Tip", intro.transform, new Vector3(0.5f, 0.2f, 0), typeof(GUIText)).guiText.text = "press start";
 		Obj("Logo", intro.transform, new Vector3(0.5f, 0.5f, 0), typeof(GUITexture), typeof(AudioSource)).guiTexture.enabled = false;
-		intro.AddComponent<bw>();
+		intro.AddComponent<IntroGUI>();
 	}
 
 	static void Bridge()

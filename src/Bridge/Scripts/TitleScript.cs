@@ -233,12 +233,12 @@ System.Collections.IEnumerator SelectLevel () {
 wait = true;
 wTimer = 1;
 text.lineSpacing=0;
-GameObject hitOnj = hit.collider.gameObject;
+GameObject hitObj = hit.collider.gameObject;
 shakeMgt+=Random.Range(0f,0.5f);
-if (hitOnj.renderer.materials[0].color == Color.gray) {
+if (hitObj.renderer.materials[0].color == Color.gray) {
 StartCoroutine(Refresh());
 yield break;}
-if (hitOnj.renderer.materials[0].color == Color.green) {
+if (hitObj.renderer.materials[0].color == Color.green) {
 PlaySound(1);
 bc = Color.gray;
 cc = Color.black;
@@ -248,7 +248,7 @@ material.SetColor("_TintColor",Color.black);
 quad.particleSystem.Stop();
 y = 0;
 for (; y <7; y++)
-if (hitOnj == letters[y]) {
+if (hitObj == letters[y]) {
 levelIndex = y;
 blinked=y;}
 newFOV = 0.6f;
@@ -259,7 +259,7 @@ shakeMgt=.5f;
 i = 6;
 while (i > -1) {
 PlaySound(Random.Range(0,2));
-if (letters[i] != hitOnj) {
+if (letters[i] != hitObj) {
 Vector3 letterPos=letters[i].transform.localPosition;
 letterPos.y=0.4f;
 letters[i].transform.localPosition=letterPos;
@@ -296,7 +296,7 @@ else {
 letters[y].renderer.materials[0].color=Color.green;
 blinked=y;}}
 else letters[y].renderer.materials[0].color=Color.black;}
-if (hitOnj == letters[y]) {
+if (hitObj == letters[y]) {
 PlaySound(2);
 letters[y].transform.eulerAngles=new Vector3(10, 180, 0);
 letters[y].renderer.materials[1].color=Color.white;
@@ -377,11 +377,11 @@ if (Physics.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), -Vector
 StartCoroutine(SelectLevel());
 else if(x!=0)StartCoroutine(Refresh());}}
 } else {
-persents="%"+Random.Range(0f,100f).ToString();
-text.text= persents;
+percents="%"+Random.Range(0f,100f).ToString();
+text.text= percents;
 
 
 }}
 Vector2 fPos;
 Vector2 sPos;
-string persents;}
+string percents;}

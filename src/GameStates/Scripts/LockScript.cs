@@ -67,7 +67,7 @@ public class LockScript : MonoBehaviour
 			NextTurn ();
 		} else if (!x) {
 			if (xInt == nextInt) {
-				childs [0].BroadcastMessage ("Rigth");
+				childs [0].BroadcastMessage ("Right");
 				x = true;
 				PlaySound (1);
 			} else {
@@ -76,7 +76,7 @@ public class LockScript : MonoBehaviour
 			}
 		} else if (x && !y) {
 			if (yInt == nextInt) {
-				childs [1].BroadcastMessage ("Rigth");
+				childs [1].BroadcastMessage ("Right");
 				y = true;
 				PlaySound (1);
 			} else {
@@ -85,7 +85,7 @@ public class LockScript : MonoBehaviour
 			}
 		} else if (x && y && !z) {
 			if (zInt == nextInt) {
-				childs [2].BroadcastMessage ("Rigth");
+				childs [2].BroadcastMessage ("Right");
 				z = true;
 				PlaySound (1);
 			} else {

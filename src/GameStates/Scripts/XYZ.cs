@@ -17,7 +17,7 @@ public class XYZ : MonoBehaviour
 		if(newInt == 0)guiText.text = "<";
 		else guiText.text = ">";
 	}
-	public void Rigth(){
+	public void Right(){
 		guiText.color = Color.gray;
 		guiText.text = "+";
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections;
 
 [Serializable]
-public class bw : MonoBehaviour
+public class IntroGUI : MonoBehaviour
 {
 	public bool load = true;
 	public GameObject tip;
