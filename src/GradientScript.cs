@@ -23,7 +23,7 @@ public class GradientScript : MonoBehaviour
 	{
 		started = false;
 		on = false;
-		this.GradientStart ();
+		GradientStart ();
 	}
 	
 	public virtual void GradientStart ()
@@ -99,7 +99,7 @@ sc
 	
 	public virtual void Update ()
 	{
-		this.GradientUpdate ();
+		GradientUpdate ();
 	}
 
 	public virtual IEnumerator Intro ()

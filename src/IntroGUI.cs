@@ -88,7 +88,7 @@ public class IntroGUI : MonoBehaviour
 		if (UnityEngine.GUI.Button (new Rect (0, 0, Screen.width * 0.1f, Screen.height * 0.1f), "START") && !startGame) {
 			StartCoroutine (Intro ());
 			startGame = true;
-			UnityEngine.Object.Destroy (tip);
+			Destroy (tip);
 		}
 	}
 	
@@ -105,11 +105,11 @@ public class IntroGUI : MonoBehaviour
 		if (Input.GetKeyDown (KeyCode.Space) && !startGame) {
 			StartCoroutine (Intro ());
 			startGame = true;
-			UnityEngine.Object.Destroy (tip);
+			Destroy (tip);
 		}
 		if (Input.GetKeyDown (KeyCode.Q) && !startGame) {
 			startGame = true;
-			UnityEngine.Object.Destroy (this.gameObject);
+			Destroy (this.gameObject);
 		}
 	}
 	
